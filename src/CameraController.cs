@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class CameraController : MonoBehaviour {
+    public Transform Player;
+		
+    public float m_speed = 0.3f;
+    private Camera mycam;
+    public float cameraSize;
+		
+    public void Start(){
+        mycam = GetComponent<Camera>();
+        mycam.orthographicSize = cameraSize;
+    }
+
+
+
+
+    // Update is called once per frame
+    public void Update () {
+        cameraSize = (((float)Screen.height/ (float)100) / (float)1.1);
+				
+        // By default this moves 30% of the way to the player each frame, then offsets 0.1 up and 8
+        // back.
+        if(Player) 
+            transform.position = Vector3.Lerp(transform.position, Player.position, m_speed) + new Vector3(0, 0.1f, - 8);
+			
+    }
+}
