@@ -150,18 +150,18 @@ public class CandyGenerator : MonoBehaviour
         tempCandy.transform.position = posToSpawn;
         tempCandy.SetActive(true);
         // No bubble is offered while the player already holds one.
-        if (!pm.hasBubble)
+        if (!pm.im.hasBubble)
             TrySpawnBubble(tempCandy.transform.position);
         tempCandy = GetWeightedCandy();
         tempCandy.transform.position = new Vector3(posToSpawn.x - distanceBetweenCandy, posToSpawn.y, posToSpawn.z);
         tempCandy.SetActive(true);
-        if (!pm.hasBubble)
+        if (!pm.im.hasBubble)
             TrySpawnBubble(tempCandy.transform.position);
 
         tempCandy = GetWeightedCandy();
         tempCandy.transform.position = new Vector3(posToSpawn.x + distanceBetweenCandy, posToSpawn.y, posToSpawn.z);
         tempCandy.SetActive(true);
-        if (!pm.hasBubble)
+        if (!pm.im.hasBubble)
             TrySpawnBubble(tempCandy.transform.position);
     }
 

@@ -248,7 +248,7 @@ public class ItemManager : MonoBehaviour
     /// </summary>
     public void UpgradeWings()
     {
-        if (gm.coins >= wingsCosts[wingsLevel] && !wingsMaxed)
+        if (!wingsMaxed && gm.coins >= wingsCosts[wingsLevel])
         {
             gm.coins -= wingsCosts[wingsLevel];
             wingsLevel++;
@@ -292,7 +292,7 @@ public class ItemManager : MonoBehaviour
 
     public void UpgradeMagnet()
     {
-        if (gm.coins >= magnetCosts[magnetLevel] && !magnetMaxed)
+        if (!magnetMaxed && gm.coins >= magnetCosts[magnetLevel])
         {
             gm.coins -= magnetCosts[magnetLevel];
             magnetLevel++;

@@ -18,11 +18,13 @@ public class PowerupManager : MonoBehaviour
 
     public AudioManager am;
     public PlayerController player;
+    public ItemManager im;
 
     // Use this for initialization
     void Start()
     {
         player = FindObjectOfType<PlayerController>();
+        im = FindObjectOfType<ItemManager>();
     }
 
     // Update is called once per frame
@@ -47,9 +49,9 @@ public class PowerupManager : MonoBehaviour
         }
 
         // Only taken while no magnet is held; a non-magnet pickup leaves this false.
-        if (hasMagnet == false)
+        if (im.hasMagnet == false)
         {
-            hasMagnet = isMagnet;
+            im.hasMagnet = isMagnet;
             if (isMagnet == true)
             {
             }
@@ -57,9 +59,9 @@ public class PowerupManager : MonoBehaviour
 
         // A bubble picked up while one is held is ignored, so the collect sound plays only when
         // the bubble is gained.
-        if (hasBubble == false)
+        if (im.hasBubble == false)
         {
-            hasBubble = isBubble;
+            im.hasBubble = isBubble;
             if (isBubble == true)
             {
                 am.PlayBubbleCollectSound();
