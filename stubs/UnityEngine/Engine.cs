@@ -194,8 +194,9 @@ namespace UnityEngine
 
         internal static void Unload()
         {
+            // Templates go last, as assets outlive the scene: an OnDestroy may still instantiate one.
             for (int pass = 0; pass < 5 && scene.Count > 0; pass++)
-                foreach (var g in scene.ToArray()) DestroyNow(g);
+                foreach (var g in scene.OrderBy(g => g.IsPrefab).ToArray()) DestroyNow(g);
             scene.Clear();
             coroutines.Clear();
             invokes.Clear();
