@@ -89,25 +89,9 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
-
-        public T GetComponentInChildren<T>()
-        {
-            var own = GetComponent<T>();
-            if (own != null) return own;
-            foreach (var child in transform.children)
-            {
-                var c = child.gameObject.GetComponentInChildren<T>();
-                if (c != null) return c;
-            }
-            return default;
-        }
-
-        public bool CompareTag(string t) => tag == t;
 
         public static GameObject Find(string name) => Engine.Live().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         public static GameObject FindWithTag(string tag) => Engine.Live().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
     }
 
     public class Component : Object
@@ -118,9 +102,6 @@ namespace UnityEngine
         public string tag { get => go.tag; set => go.tag = value; }
         public override string name { get => go.name; set => go.name = value; }
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-        public bool CompareTag(string t) => go.tag == t;
     }
 
     // Children follow their parent's position and scale (a mirrored parent mirrors them), not its rotation.
@@ -159,10 +140,7 @@ namespace UnityEngine
 
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value.x, value.y, value.z); }
         public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
         public Transform root => parentT == null ? this : parentT.root;
-        public int childCount => children.Count;
-        public Transform GetChild(int i) => children[i];
         public Transform parent { get => parentT; set => SetParent(value); }
 
         public void SetParent(Transform p, bool worldPositionStays = true)
@@ -174,8 +152,6 @@ namespace UnityEngine
             if (worldPositionStays) position = pos;
             Engine.Refresh(gameObject, true);
         }
-
-        public void Translate(Vector3 v) => position += v;
     }
 
     public class Behaviour : Component
@@ -186,7 +162,6 @@ namespace UnityEngine
             get => enabledField;
             set { enabledField = value; if (go != null) Engine.Refresh(go, false); }
         }
-        public bool isActiveAndEnabled => enabledField && go.activeInHierarchy;
     }
 
     public class Coroutine
@@ -219,13 +194,10 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName) =>
             StartCoroutine((IEnumerator)Engine.Method(GetType(), methodName).Invoke(this, null));
 
-        public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
         public void StopAllCoroutines() { foreach (var c in Engine.coroutines.Where(c => c.owner == this)) c.done = true; }
 
         public void Invoke(string methodName, float time) =>
             Engine.invokes.Add((this, methodName, Time.timeAsDouble + time));
-
-        public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == this);
     }
 
     public sealed class WaitForSeconds
@@ -238,7 +210,4 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class HideInInspector : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute { }
 }

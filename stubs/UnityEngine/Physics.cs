@@ -62,8 +62,6 @@ namespace UnityEngine
             var q = new Vector2(Mathf.Clamp(p.x, Min.x, Max.x), Mathf.Clamp(p.y, Min.y, Max.y));
             return (p - q).magnitude;
         }
-
-        internal bool Live => enabledField && !destroyed && gameObject.Live && gameObject.activeInHierarchy;
     }
 
     public class BoxCollider2D : Collider2D

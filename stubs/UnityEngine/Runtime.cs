@@ -16,8 +16,6 @@ namespace UnityEngine
         public static float fixedDeltaTime = 0.02f;
         public static double timeAsDouble { get; internal set; }
         public static float time => (float)timeAsDouble;
-        public static float unscaledDeltaTime => frameDelta;
-        public static int frameCount => Engine.frame;
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -48,7 +46,6 @@ namespace UnityEngine
         public static void SetAxis(string name, float value) => axes[name] = value;
         public static void BeginTouch(Vector2 position) => touches.Add(new Touch { position = position, phase = TouchPhase.Began });
 
-        public static bool GetMouseButton(int button) => held.Contains("mouse" + button);
         public static bool GetMouseButtonDown(int button) => down.Contains("mouse" + button);
         public static bool GetMouseButtonUp(int button) => up.Contains("mouse" + button);
         public static bool GetButton(string name) => held.Contains(name);
@@ -84,7 +81,6 @@ namespace UnityEngine
     {
         public static void Log(object message) => Console.WriteLine(message);
         public static void LogWarning(object message) => Console.WriteLine(message);
-        public static void LogError(object message) => Console.WriteLine(message);
     }
 
     public static class Application
@@ -119,9 +115,7 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => parameters[name] = value;
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
         public void SetFloat(string name, float value) => parameters[name] = value;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0;
         public void SetTrigger(string name) => parameters[name] = true;
-        public void ResetTrigger(string name) => parameters[name] = false;
         public void Play(string stateName, int layer = -1, float normalizedTime = 0) { lastState = stateName; playCount++; }
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0) => Play(stateNameHash.ToString(), layer, normalizedTime);
     }
@@ -143,7 +137,6 @@ namespace UnityEngine
         public bool isPlaying;
         public int playCount;
         public void Play() { isPlaying = true; playCount++; }
-        public void Stop() => isPlaying = false;
     }
 
     public class Light : Behaviour { }

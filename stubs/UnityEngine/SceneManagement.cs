@@ -12,10 +12,7 @@ namespace UnityEngine.SceneManagement
         public int buildIndex { get; internal set; }
     }
 
-    public class AsyncOperation
-    {
-        public bool isDone => Engine.pendingScene == null;
-    }
+    public class AsyncOperation { }
 
     public static class SceneManager
     {
