@@ -59,6 +59,7 @@ public class ThemeManager : MonoBehaviour
         SetSpriteColor(Clouds, CandyCloudColor);
         SetSpriteColor(grass, CandyGrassColor);
         SetSpriteColor(ground, CandyGroundColor);
+        SetSprite(System.Array.ConvertAll(startingPlatforms, p => p.GetComponent<SpriteRenderer>()), CandyPlatform);
     }
 
     public void SetSpringTheme()
@@ -69,6 +70,7 @@ public class ThemeManager : MonoBehaviour
         SetSpriteColor(Clouds, SpringCloudColor);
         SetSpriteColor(grass, SpringGrassColor);
         SetSpriteColor(ground, SpringGroundColor);
+        SetSprite(System.Array.ConvertAll(startingPlatforms, p => p.GetComponent<SpriteRenderer>()), SpringPlatform);
     }
 
     /// <summary>

@@ -224,6 +224,7 @@ public class RunTests
             Assert.Equal(candy ? tm.CandyCloudColor : tm.SpringCloudColor, tm.Clouds[0].color);
             Assert.Equal(candy ? tm.CandyGrassColor : tm.SpringGrassColor, tm.grass[0].color);
             Assert.Equal(candy ? tm.CandyGroundColor : tm.SpringGroundColor, tm.ground[0].color);
+            Assert.Equal(candy ? tm.CandyPlatform : tm.SpringPlatform, tm.startingPlatforms[0].GetComponent<SpriteRenderer>().sprite);
             foreach (var pool in pools)
                 Assert.Equal((candy ? pool.candyObjects : pool.springObjects).Select(o => o.name + "(Clone)"),
                     pool.pooledobjects.Select(o => o.name));
