@@ -44,6 +44,7 @@ public class GameManager : MonoBehaviour
 
     private Vector3 playerStartPoint;
     private Vector3 platformStartPoint;
+    private Vector3 cameraStartPoint;
 
     private void Awake()
     {
@@ -55,12 +56,16 @@ public class GameManager : MonoBehaviour
     {
         playerStartPoint = player.transform.position;
         platformStartPoint = platformGenerator.transform.position;
+        cameraStartPoint = Camera.main.transform.position;
 
         // Coins are saved as a string so the double comes back exactly.
         coins = double.Parse(PlayerPrefs.GetString("coins", "0"), CultureInfo.InvariantCulture);
         im.bubbleLevel = PlayerPrefs.GetInt("bubbleLevel", 0);
         im.wingsLevel = PlayerPrefs.GetInt("wingsLevel", 0);
         im.magnetLevel = PlayerPrefs.GetInt("magnetLevel", 0);
+        im.hasBubble = PlayerPrefs.GetInt("hasBubble", 0) == 1;
+        im.hasWings = PlayerPrefs.GetInt("hasWings", 0) == 1;
+        im.hasMagnet = PlayerPrefs.GetInt("hasMagnet", 0) == 1;
 
         // ItemManager.Start may not have built the cost tables yet. Level 8 has no next price.
         im.SetupUpgradeCosts();
@@ -138,6 +143,8 @@ public class GameManager : MonoBehaviour
         IsGameOver = true;
         gameUI.SetActive(false);
         gameOverMenu.SetActive(true);
+        // Out of play until the replay, so one fall gives one game over.
+        player.gameObject.SetActive(false);
         SaveGame();
 
         // The service keeps each player's best score.
@@ -151,11 +158,15 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A fresh run: everything pooled off, the player and the platform generator back at their
-    /// start.
+    /// A fresh run: everything pooled off, the player, the platform generator and the camera back
+    /// at their start. A run still on (a restart from pause) ends its stats as a death does.
     /// </summary>
     public void ResetGame()
     {
+        if (GameStart)
+        {
+            player.ResetStats();
+        }
         gameOverMenu.SetActive(false);
         startScreen.SetActive(false);
         gameUI.SetActive(true);
@@ -179,7 +190,9 @@ public class GameManager : MonoBehaviour
 
         player.transform.position = playerStartPoint;
         player.rb2d.velocity = Vector2.zero;
+        player.gameObject.SetActive(true);
         platformGenerator.transform.position = platformStartPoint;
+        Camera.main.transform.position = cameraStartPoint;
         player.getLevels();
         GameStart = true;
     }
@@ -195,7 +208,7 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Writes the coins and the three upgrade levels.
+    /// Writes the coins, the three upgrade levels and the items held.
     /// </summary>
     public void SaveGame()
     {
@@ -203,6 +216,9 @@ public class GameManager : MonoBehaviour
         PlayerPrefs.SetInt("bubbleLevel", im.bubbleLevel);
         PlayerPrefs.SetInt("wingsLevel", im.wingsLevel);
         PlayerPrefs.SetInt("magnetLevel", im.magnetLevel);
+        PlayerPrefs.SetInt("hasBubble", im.hasBubble ? 1 : 0);
+        PlayerPrefs.SetInt("hasWings", im.hasWings ? 1 : 0);
+        PlayerPrefs.SetInt("hasMagnet", im.hasMagnet ? 1 : 0);
         PlayerPrefs.Save();
     }
 

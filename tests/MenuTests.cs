@@ -94,7 +94,9 @@ public class MenuTests
         Play.Load("Runner", prefs: prefs);
         Play.Run("frames 2");
         Assert.Equal("29500", Get("GameManager.coins"));
-        Play.Run("click ShopButton", "click UpgradesTabButton");
+        Play.Run("click ShopButton");
+        Assert.Equal("Equipped", Text("BubbleItemPriceText"));
+        Play.Run("click UpgradesTabButton");
         Assert.Equal(("Level 1", "5000"), (Text("BubbleUpgradeLevelText"), Text("BubbleUpgradePriceText")));
         Play.Run("click UpgradeBubbleButton");
         Assert.Equal(("Level 2", "10000"), (Text("BubbleUpgradeLevelText"), Text("BubbleUpgradePriceText")));

@@ -57,9 +57,10 @@ public class RunTests
         Assert.True(Gm.GameStart);
         Assert.False(Gm.startScreen.activeSelf);
         Assert.True(Gm.gameUI.activeSelf);
-        float x = Furry.position.x;
+        var furry = Furry;
+        float x = furry.position.x;
         Do("mouse 0 down", "frames 10");
-        Assert.True(Furry.position.x > x && Furry.position.y > 1 && Pc.rb2d.velocity.y > 0);
+        Assert.True(furry.position.x > x && furry.position.y > 1 && Pc.rb2d.velocity.y > 0);
         // Released and clicked again in the air: the double jump.
         Do("mouse 0 up", "mouse 0 down", "frames 1");
         Assert.Equal(15, Pc.rb2d.velocity.y);
@@ -70,11 +71,53 @@ public class RunTests
         Do("frames 400");
         Assert.True(Gm.IsGameOver);
         Assert.True(Gm.gameOverMenu.activeSelf);
-        Assert.True(Furry.position.y < -5);
-        Assert.True(Am.deathSound.playCount >= 1);
+        Assert.True(furry.position.y < -5);
         Assert.True(Gm.coins >= 42);
         PlayerPrefs.FilePath = PlayerPrefs.FilePath; // read back from the file
         Assert.Equal(Gm.coins, double.Parse(PlayerPrefs.GetString("coins"), CultureInfo.InvariantCulture));
+    }
+
+    // Issue 11: Furry is out of play from the game over to the replay, which starts afresh.
+    [Fact]
+    public void OneFallGivesOneGameOverAndTheReplayRunsAtTheStartSpeed()
+    {
+        Start(false);
+        var am = Am;
+        // Past the first milestone, then down onto the KillBox.
+        Do("set Furry.transform.position 101,5", "frames 400");
+        Assert.True(Gm.IsGameOver);
+        Assert.Equal(1, am.deathSound.playCount);
+        // A bubble bought at the game over is for the next run.
+        Do("set GameManager.coins 500", "click GameOverShopButton", "click BuyBubbleButton", "click ShopBackButton");
+        Do("click ReplayButton", "frames 30");
+        Assert.Equal(8, Pc.moveSpeed);
+        Assert.True(Pc.Bubble.activeSelf);
+    }
+
+    [Fact]
+    public void AReplayAfterALongRunLaysNewPlatformsAhead()
+    {
+        Start(true);
+        var am = Am;
+        Do("set Furry.transform.position 70,1", "frames 30");
+        Ahead(Spike());
+        Do("frames 20");
+        Assert.True(Gm.IsGameOver);
+        Do("click ReplayButton", "frames 360");
+        Assert.True(Furry.position.x > 30);
+        Assert.False(Gm.IsGameOver);
+        Assert.Equal(1, am.deathSound.playCount);
+    }
+
+    [Fact]
+    public void ARestartFromPauseStartsAtTheStartSpeed()
+    {
+        Start(true);
+        Do("set Furry.transform.position 101,5", "frames 40");
+        Assert.Equal(8.8f, Pc.baseSpeed, 3);
+        Do("click PauseButton", "click RestartButton", "frames 30");
+        Assert.Equal(8, Pc.moveSpeed);
+        Assert.Equal(8, Pc.baseSpeed);
     }
 
     [Fact]
