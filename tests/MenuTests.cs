@@ -16,7 +16,6 @@ public class MenuTests
     static string Get(string member) => Play.Run("get " + member);
     static string Text(string name) => GameObject.Find(name).GetComponent<Text>().text;
     static bool On(string button) => GameObject.Find(button).GetComponent<Button>().interactable;
-    static string NewPrefs() => Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
 
     static void SignIn(string name, string password)
     {
@@ -26,13 +25,13 @@ public class MenuTests
     [Fact]
     public void SignIn_RegistersNewName_WrongPasswordStays_NameFilledInAtNextStart()
     {
-        var prefs = NewPrefs();
-        Play.Load("MainMenu", prefs: prefs);
+        var (prefs, players) = (Play.NewFile(), Play.NewFile());
+        Play.Load("MainMenu", prefs: prefs, players: players);
         SignIn("m_ann", "pw");
         Assert.Equal("Runner", Scene);
 
         // The next start shows the name; a wrong password stays, the right one opens the runner.
-        Play.Load("MainMenu", prefs: prefs);
+        Play.Load("MainMenu", prefs: prefs, players: players);
         Play.Run("frames 1");
         Assert.Contains("UsernameField: [m_ann]", Shown);
         Play.Run("type PasswordField wrong", "click PlayButton", "frames 2");
@@ -84,7 +83,7 @@ public class MenuTests
     [Fact]
     public void Shop_BuyAndUpgrade_TakePrice_ShowIt_AndSave()
     {
-        var prefs = NewPrefs();
+        var prefs = Play.NewFile();
         Play.Load("Runner", prefs: prefs);
         Play.Run("frames 2", "click ShopButton", "set GameManager.coins 30000", "click BuyBubbleButton");
         Assert.Equal("Equipped", Text("BubbleItemPriceText"));
@@ -131,7 +130,7 @@ public class MenuTests
     [Fact]
     public void Upgrade_ToLevel8ShowsMaxed_AndAtLevel8DoesNothing()
     {
-        var prefs = NewPrefs();
+        var prefs = Play.NewFile();
         Play.Load("Runner", prefs: prefs);
         Play.Run("frames 2", "set ItemManager.wingsLevel 8", "set ItemManager.magnetLevel 8", "set ItemManager.bubbleLevel 7",
             "set GameManager.coins 5000000", "click ShopButton", "click UpgradesTabButton", "click UpgradeBubbleButton");
@@ -224,13 +223,15 @@ public class MenuTests
     [Fact]
     public void Leaderboard_RanksTwoPlayersHighToLow_CloseSwitchesEntriesOff()
     {
-        Play.Load("MainMenu");
+        var players = Play.NewFile();
+        Play.Load("MainMenu", players: players);
         foreach (var (name, score) in new[] { ("m_lena", 900000), ("m_lars", 950000) })
         {
             SignIn(name, "pw");
             Play.Run("frames 2", "click PlayGameButton", "set GameManager.score " + score, "frames 400", "click GameOverQuitButton", "frames 2");
         }
-        Play.Load("Runner");
+        // A later start still shows them.
+        Play.Load("Runner", players: players);
         Play.Run("frames 2", "click LeaderboardButton");
         var rows = UnityEngine.Object.FindObjectsOfType<LeaderboardEntry>().OrderBy(e => int.Parse(e.rankText.text))
             .Select(e => (e.rankText.text, e.usernameText.text, long.Parse(e.scoreText.text))).ToList();

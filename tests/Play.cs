@@ -12,14 +12,17 @@ static class Play
 {
     static Play() => Scenes.Register();
 
-    // Each test starts on its own PlayerPrefs file and Random seed.
-    public static void Load(string scene, int seed = 1, string prefs = null)
+    // Each test starts on its own PlayerPrefs file, service file and Random seed; a load is a new start.
+    public static void Load(string scene, int seed = 1, string prefs = null, string players = null)
     {
         Host.Reset();
-        PlayerPrefs.FilePath = prefs ?? Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
+        PlayerPrefs.FilePath = prefs ?? NewFile();
+        GameSparks.Api.Service.FilePath = players ?? NewFile();
         UnityEngine.Random.InitState(seed);
         Host.LoadScene(scene);
     }
+
+    public static string NewFile() => Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
 
     public static string Run(params string[] lines) => string.Concat(lines.Select(Commands.Run));
 

@@ -1,6 +1,8 @@
 // Stand-in for the Facebook SDK: sign-in that issues tokens, and billing that never gets paid.
 using System;
 using System.Collections.Generic;
+using System.Security.Cryptography;
+using System.Text;
 
 namespace Facebook.Unity
 {
@@ -46,8 +48,9 @@ namespace Facebook.Unity
 
     public static class FB
     {
-        // The one Facebook user of this machine, made at the first login.
-        static string userId;
+        // The one Facebook user of this machine, from its name and the account's: the same at every start.
+        static readonly string userId = (100000000 + BitConverter.ToUInt32(SHA256.HashData(
+            Encoding.UTF8.GetBytes(Environment.UserName + "@" + Environment.MachineName))) % 900000000).ToString();
 
         public static bool IsInitialized { get; private set; }
         public static bool IsLoggedIn => AccessToken.CurrentAccessToken != null;
@@ -62,7 +65,6 @@ namespace Facebook.Unity
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
         {
-            userId ??= new Random().Next(100000000, 999999999).ToString();
             AccessToken token = AccessToken.Issue(userId);
             callback?.Invoke(new Result
             {

@@ -1,30 +1,57 @@
-// Stand-in for the GameSparks back end: an in-process game server with accounts, sign-in and scores.
+// Stand-in for the GameSparks back end: an in-process game server with accounts, sign-in and scores,
+// kept in one JSON file so that they outlive the program.
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 using GameSparks.Api.Responses;
 using GameSparks.Core;
 
 namespace GameSparks.Api
 {
-    internal static class Service
+    public static class Service
     {
         internal class Player
         {
-            public string DisplayName, Password;
+            public string DisplayName { get; set; }
+            public string Password { get; set; }
             // Per event key, each attribute's best value.
-            public readonly Dictionary<string, Dictionary<string, long>> Best = new Dictionary<string, Dictionary<string, long>>();
+            public Dictionary<string, Dictionary<string, long>> Best { get; set; } = new Dictionary<string, Dictionary<string, long>>();
         }
 
-        // Keyed "user:" + user name, "device", or "fb:" + Facebook user id.
-        internal static readonly Dictionary<string, Player> Accounts = new Dictionary<string, Player>();
+        static Dictionary<string, Player> accounts;
+        // By default beside the PlayerPrefs file.
+        static string filePath = Path.Combine(Path.GetDirectoryName(UnityEngine.PlayerPrefs.FilePath), "gamesparks-players.json");
+
+        // Setting it starts the service afresh on that file, as a new start of the program would.
+        public static string FilePath
+        {
+            get => filePath;
+            set { filePath = value; accounts = null; Current = null; }
+        }
+
+        // Keyed "user:" + user name, "device", or "fb:" + Facebook user id; read at first use.
+        internal static Dictionary<string, Player> Accounts => accounts ??= File.Exists(filePath)
+            ? JsonSerializer.Deserialize<Dictionary<string, Player>>(File.ReadAllText(filePath))
+            : new Dictionary<string, Player>();
+
         // The player signed in last; scores are posted for them.
         internal static Player Current;
+
+        // Written after each change.
+        internal static void Save()
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(filePath)));
+            File.WriteAllText(filePath, JsonSerializer.Serialize(Accounts));
+        }
 
         internal static T Fail<T>(string key, string detail) where T : GSTypedResponse, new() =>
             new T { Errors = new GSData(new Dictionary<string, object> { [key] = detail }) };
 
+        // Every sign-in saves, so a new account or a new display name is kept.
         internal static AuthenticationResponse SignIn(Player player, AuthenticationResponse response)
         {
+            Save();
             Current = player;
             response.DisplayName = player.DisplayName;
             return response;
@@ -39,6 +66,7 @@ namespace GameSparks.Api
             foreach (var a in attributes)
                 if (!best.TryGetValue(a.Key, out long old) || a.Value > old)
                     best[a.Key] = a.Value;
+            Save();
             return new LogEventResponse();
         }
 

@@ -187,7 +187,7 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         static Dictionary<string, string> prefs;
-        static string filePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "unity-prefs.txt");
+        static string filePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "unity-prefs.txt");
 
         public static string FilePath
         {
