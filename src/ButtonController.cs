@@ -23,8 +23,8 @@ public class ButtonController : MonoBehaviour
             {
 
                 // A raycast with zero direction only hits a collider lying under the converted
-                // world point.
-                RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position), Vector2.zero);
+                // world point: the touch's, or the mouse's when no finger is down.
+                RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.touchCount > 0 ? (Vector3)Input.GetTouch(0).position : Input.mousePosition), Vector2.zero);
                 if (hit.collider != null)
                 {
                     ani.SetBool("IsClicked", readytogo);

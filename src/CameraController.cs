@@ -18,11 +18,12 @@ public class CameraController : MonoBehaviour {
     // Update is called once per frame
     public void Update () {
         cameraSize = (((float)Screen.height/ (float)100) / (float)1.1);
+        mycam.orthographicSize = cameraSize;
 				
-        // By default this moves 30% of the way to the player each frame, then offsets 0.1 up and 8
-        // back.
+        // By default this moves 30% of the way each frame to the point 0.1 above and 8 behind the
+        // player.
         if(Player) 
-            transform.position = Vector3.Lerp(transform.position, Player.position, m_speed) + new Vector3(0, 0.1f, - 8);
+            transform.position = Vector3.Lerp(transform.position, Player.position + new Vector3(0, 0.1f, - 8), m_speed);
 			
     }
 }

@@ -33,11 +33,11 @@ public class CameraShake : MonoBehaviour
         float time = .42f;
         float outtime = 1.6f;
         LTDescr shakeTween = LeanTween.rotateAroundLocal(gameObject, Vector3.right, amp, time).setEase(LeanTweenType.easeShake).setLoopClamp().setRepeat(-1);
-        // Fades the looping shake's amplitude from amp to 0 over 1.6 s; the rotate tween repeats
-        // forever and is only damped, never cancelled here.
+        // Fades the looping shake's amplitude from amp to 0 over 1.6 s, then cancels the rotate
+        // tween, which would otherwise repeat forever.
         LeanTween.value(gameObject, amp, 0, outtime).setOnUpdate((float val) =>
         {
             shakeTween.setTo(Vector3.right * val);
-        }).setEase(LeanTweenType.easeOutQuad);
+        }).setEase(LeanTweenType.easeOutQuad).setOnComplete(() => LeanTween.cancel(shakeTween.id));
     }
 }

@@ -16,10 +16,11 @@ public class CollectHandler : MonoBehaviour {
 	
     void OnTriggerEnter2D(Collider2D trigger2D)
     {
-        if (trigger2D.gameObject.tag == "Player")
+        if (trigger2D.gameObject.tag == "Player" && istriggered)
             {
+            istriggered = false;
             ScoreManager.score += scoreValue;
-            // The score is added at once, and the item is removed 0.5 seconds later.
+            // The score is added at once and only once, and the item is removed 0.5 seconds later.
             Invoke("DestroyIt", 0.5f);
         }
 

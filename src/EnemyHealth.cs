@@ -28,6 +28,11 @@ public class EnemyHealth : MonoBehaviour
     }
     public void TakeDamage(float dmg)
     {
+        // Hits that land before a dead enemy is destroyed at the frame's end do nothing.
+        if (isDead)
+        {
+            return;
+        }
         // The hurt sound also plays on the killing hit, followed by the death sound.
         am.PlayHurtSound();
 
@@ -40,12 +45,17 @@ public class EnemyHealth : MonoBehaviour
 
     public void Die()
     {
+        isDead = true;
         am.PlayDeathSound();
         Destroy(gameObject);
     }
 
     void OnDestroy() {
-        // This runs on every destruction, not only through Die, and spawns the drop each time.
+        // This runs on every destruction, but only a death through Die spawns the drop.
+        if (!isDead)
+        {
+            return;
+        }
         GameObject newFly = Instantiate(fly, transform.position, Quaternion.identity);
         newFly.GetComponent<Rigidbody2D>().AddForce(transform.up * 1f, ForceMode2D.Force);
     }

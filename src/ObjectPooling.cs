@@ -100,6 +100,10 @@ public class ObjectPooling : MonoBehaviour
         }
     }
     public void ClearPool(){
+        // Instances not in play are destroyed; those in play are left to finish in the scene.
+        foreach(var pooled in pooledobjects.Where(x => !x.activeInHierarchy)){
+            Destroy(pooled);
+        }
         pooledobjects = new List<GameObject>();
     }
 }

@@ -12,7 +12,9 @@ public class Pickup : MonoBehaviour
     {
         gm = GameManager.Instance;
         am = AudioManager.FindObjectOfType<AudioManager>();
-        particlePool = gm.coinParticlePool;
+        if(gm != null){
+            particlePool = gm.coinParticlePool;
+        }
     }
 
     /// <summary>

@@ -193,12 +193,12 @@ public class PlatformGenerator : MonoBehaviour
 
             bool spikeSpawned = false;
             // The integer range gives 0 to 99, so randomSpikeThreshold reads directly as a percent
-            // chance.
+            // chance. Like the jelly's, the spike's offset stays 1 unit inside each half-width edge.
             if(Random.Range(0,100) < randomSpikeThreshold){
                 var spike = spikePool.GetPooledObject();
                 spikeSpawned = true;
                 float platformX = platformSize.size.x;
-                float spikePos = Random.Range(-platformX + 8, platformX - 8);
+                float spikePos = Random.Range(-platformX/2 + 1, platformX/2 - 1);
                 var spikeVector = new Vector3(spikePos, 1f, 0f);
                 spike.transform.position = transform.position + spikeVector;
                 spike.transform.rotation = transform.rotation;

@@ -49,6 +49,7 @@ public class PlayerController : MonoBehaviour
 
     private bool isHit;
     private GameManager gameManager;
+    private Coroutine normalising;
     public PowerupManager pm;
     public ItemManager im;
     public AudioManager am;
@@ -441,14 +442,18 @@ public class PlayerController : MonoBehaviour
 
     /// <summary>
     /// The target uses baseSpeed at call time. After BoostTime, Normalise lerps back to whatever
-    /// baseSpeed is then.
+    /// baseSpeed is then. A later boost or slow replaces the pending Normalise.
     /// </summary>
     public void IncreaseSpeed(float BoostTime)
     {
         StartCoroutine(LerpSpeed(moveSpeed, baseSpeed * acceleration, 0.5f));
         accelerating = true;
         decelerating = false;
-        StartCoroutine(Normalise(BoostTime));
+        if (normalising != null)
+        {
+            StopCoroutine(normalising);
+        }
+        normalising = StartCoroutine(Normalise(BoostTime));
     }
 
     public void DecreaseSpeed(float decreaseTime)
@@ -456,7 +461,11 @@ public class PlayerController : MonoBehaviour
         StartCoroutine(LerpSpeed(moveSpeed, baseSpeed * deceleration, 0.5f));
         decelerating = true;
         accelerating = false;
-        StartCoroutine(Normalise(decreaseTime));
+        if (normalising != null)
+        {
+            StopCoroutine(normalising);
+        }
+        normalising = StartCoroutine(Normalise(decreaseTime));
     }
 
     public void NormaliseSpeed()
@@ -495,5 +504,6 @@ public class PlayerController : MonoBehaviour
             elapsedTime += Time.deltaTime;
             yield return new WaitForEndOfFrame();
         }
+        moveSpeed = Mathf.Min(endSpeed, maxSpeed);
     }
 }

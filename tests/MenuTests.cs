@@ -253,8 +253,11 @@ public class MenuTests
         Play.Run("frames 20");
         Assert.Equal("Game", Scene);
 
+        // A mouse click on the TouchAni button over the start button plays its click.
         Play.Load("MainMenu");
-        Play.Run("frames 1", "gui Start Game", "frames 1");
+        Play.Run("frames 1", "mouse at 640 360", "gui TouchAni", "frames 1");
+        Assert.True(GameObject.Find("StartButton").GetComponent<Animator>().GetBool("IsClicked"));
+        Play.Run("gui Start Game", "frames 1");
         Assert.Equal("Game", Scene);
     }
 

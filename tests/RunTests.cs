@@ -242,7 +242,11 @@ public class RunTests
         Ahead(Pooled(Pg.powerupPool, "Boost"));
         Do("frames 60");
         Assert.InRange(Pc.moveSpeed, 11.8f, 12);
-        Do("frames 180");
+        // A second boost a second later lasts its own 3 s: the first one's end does not cut it short.
+        Ahead(Pooled(Pg.powerupPool, "Boost"));
+        Do("frames 170");
+        Assert.InRange(Pc.moveSpeed, 11.8f, 12);
+        Do("frames 90");
         Assert.InRange(Pc.moveSpeed, 8, 8.2f);
         Ahead(Pooled(Pg.powerupPool, "Slow"));
         Do("frames 60");
@@ -253,6 +257,23 @@ public class RunTests
         Do("set Furry.transform.position 101,5", "frames 40");
         Assert.InRange(Pc.moveSpeed, 8.7f, 8.8f);
         Assert.Equal(8.8f, Pc.baseSpeed, 3);
+    }
+
+    [Fact]
+    public void SpikesStayWithinTheEdgesOfSmallPlatforms()
+    {
+        Play.Load("Runner");
+        Pg.objectPool.springObjects.RemoveAll(p => p.tag != "SmallPlatform");
+        Do(Quiet);
+        Do("set PlatformGenerator.randomSpikeThreshold 100", "set PlatformGenerator.distanceBetweenMin 4",
+            "set PlatformGenerator.distanceBetweenMax 4", "set PlatformGenerator.maxHeightChange 0",
+            "frames 2", "click PlayGameButton", "frames 240");
+        var platforms = Pg.objectPool.pooledobjects.Where(p => p.activeSelf).ToList();
+        var spikes = Pg.spikePool.pooledobjects.Where(s => s.activeSelf).ToList();
+        Assert.True(spikes.Count >= 3);
+        // Width 4: a spike's centre at most 2 from its platform's.
+        foreach (var spike in spikes)
+            Assert.Contains(platforms, p => Math.Abs(spike.transform.position.x - p.transform.position.x) <= 2);
     }
 
     [Fact]
@@ -305,10 +326,14 @@ public class RunTests
         Assert.Contains("FrameRateText: 60", Play.Run("screen"));
 
         float Tilt() => Math.Min(cam.eulerAngles.x, 360 - cam.eulerAngles.x);
+        // The shake's rotate tween takes the next id.
+        int shake = LeanTween.value(cam.gameObject, 0, 0, 0).id + 1;
         Do("set CameraShake.ShakeCam true", "frames 5");
         Assert.True(Tilt() > 0.5f);
+        Assert.True(LeanTween.isTweening(shake));
         Do("frames 120");
         Assert.True(Tilt() < 0.01f);
+        Assert.False(LeanTween.isTweening(shake));
     }
 
     // The platformer levels (job 15).

@@ -21,6 +21,7 @@ public class LTDescr
     internal int loops = 1;
     internal LeanTweenType ease = LeanTweenType.linear;
     internal Action<float> onUpdate;
+    internal Action onComplete;
 
     public LTDescr setEase(LeanTweenType ease) { this.ease = ease; return this; }
     public LTDescr setLoopClamp() { if (loops == 1) loops = -1; return this; }
@@ -28,6 +29,7 @@ public class LTDescr
     // For rotateAroundLocal, to.x is the angle.
     public LTDescr setTo(Vector3 to) { this.to = to; return this; }
     public LTDescr setOnUpdate(Action<float> onUpdate) { this.onUpdate = onUpdate; return this; }
+    public LTDescr setOnComplete(Action onComplete) { this.onComplete = onComplete; return this; }
 
     static float Ease(LeanTweenType type, float t)
     {
@@ -60,7 +62,11 @@ public class LTDescr
         }
         onUpdate?.Invoke(now.x);
         if (t < 1) return true;
-        if (loops >= 0 && --loops <= 0) return false;
+        if (loops >= 0 && --loops <= 0)
+        {
+            onComplete?.Invoke();
+            return false;
+        }
         passed = 0;
         applied = 0;
         return true;

@@ -151,6 +151,7 @@ namespace UnityEngine
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => Clamp(v, 0, 1);
+        public static float Min(float a, float b) => Math.Min(a, b);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 
         // Gradient noise on a unit grid, in 0..1.

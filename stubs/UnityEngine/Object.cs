@@ -194,6 +194,8 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName) =>
             StartCoroutine((IEnumerator)Engine.Method(GetType(), methodName).Invoke(this, null));
 
+        public void StopCoroutine(Coroutine routine) => routine.done = true;
+
         public void StopAllCoroutines() { foreach (var c in Engine.coroutines.Where(c => c.owner == this)) c.done = true; }
 
         public void Invoke(string methodName, float time) =>
