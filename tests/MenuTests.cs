@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Sign-in, shop, menus, leaderboard, main menu, Pay and RTData (issue 8's jobs 1-3, 10-12, 16-18).</summary>
+/// <summary>Sign-in, shop, menus, leaderboard, main menu, Pay and RTData.</summary>
 public class MenuTests
 {
     static string Scene => SceneManager.GetActiveScene().name;
@@ -126,7 +126,7 @@ public class MenuTests
             im.bubbleLevel, im.wingsLevel, im.magnetLevel, Play.Find<GameManager>().coins));
     }
 
-    // Issue 7's second mend: an upgrade at level 8 must not read a ninth price.
+    // An upgrade at level 8 must not read a ninth price.
     [Fact]
     public void Upgrade_ToLevel8ShowsMaxed_AndAtLevel8DoesNothing()
     {

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>The runner's play (issue 8 jobs 4-9, 13, 14, 19; issue 7's first mend) and the platformer levels (15).</summary>
+/// <summary>The runner's play and the platformer levels.</summary>
 public class RunTests
 {
     // No spikes, power-ups or candy rows spawn ahead unless a test places them.
@@ -77,7 +77,7 @@ public class RunTests
         Assert.Equal(Gm.coins, double.Parse(PlayerPrefs.GetString("coins"), CultureInfo.InvariantCulture));
     }
 
-    // Issue 11: Furry is out of play from the game over to the replay, which starts afresh.
+    // Furry is out of play from the game over to the replay, which starts afresh.
     [Fact]
     public void OneFallGivesOneGameOverAndTheReplayRunsAtTheStartSpeed()
     {
@@ -160,7 +160,7 @@ public class RunTests
         Assert.True(Gm.gameOverMenu.activeSelf);
     }
 
-    // Issue 7: the powerup's bubble is ItemManager's, which the spike check and CandyGenerator read.
+    // The powerup's bubble is ItemManager's, which the spike check and CandyGenerator read.
     [Fact]
     public void ABubblePowerupAbsorbsASpikeAndThenBubblesAreOfferedAgain()
     {
@@ -185,7 +185,7 @@ public class RunTests
         Assert.Contains(bubbles.pooledobjects, b => b.activeSelf);
     }
 
-    // Job 7 and issue 7: a magnet powerup at magnetLevel 1 pulls beans and mints, not gumballs.
+    // A magnet powerup at magnetLevel 1 pulls beans and mints, not gumballs.
     [Fact]
     public void AMagnetPowerupPullsCandyUpToTheMagnetLevel()
     {
@@ -336,7 +336,7 @@ public class RunTests
         Assert.False(LeanTween.isTweening(shake));
     }
 
-    // The platformer levels (job 15).
+    // The platformer levels.
 
     static Animator Anim(string name) => GameObject.Find(name).GetComponent<Animator>();
     static Transform Player => GameObject.Find("Player").transform;
