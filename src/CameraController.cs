@@ -17,7 +17,7 @@ public class CameraController : MonoBehaviour {
 
     // Update is called once per frame
     public void Update () {
-        cameraSize = (((float)Screen.height/ (float)100) / (float)1.1);
+        cameraSize = Screen.height / 100f / 1.1f;
         mycam.orthographicSize = cameraSize;
 				
         // By default this moves 30% of the way each frame to the point 0.1 above and 8 behind the

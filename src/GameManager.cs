@@ -148,7 +148,7 @@ public class GameManager : MonoBehaviour
         SaveGame();
 
         // The service keeps each player's best score.
-        new LogEventRequest().SetEventKey("SUBMIT_SCORE").SetEventAttribute("SCORE", (long)score).Send(response =>
+        new LogEventRequest().SetEventKey("SUBMIT_SCORE").SetEventAttribute("SCORE", score).Send(response =>
         {
             if (response.HasErrors)
             {
