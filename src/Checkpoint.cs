@@ -18,8 +18,7 @@ public class Checkpoint : MonoBehaviour {
 
         checkpointSound = gameObject.AddComponent<AudioSource>();
 
-        AudioClip checkpoint = (AudioClip)Resources.Load("FX_Chord_echo");
-        checkpointSound.clip = checkpoint;
+        checkpointSound.clip = (AudioClip)Resources.Load("FX_Chord_echo");
 
     }
 

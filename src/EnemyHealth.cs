@@ -62,7 +62,6 @@ public class EnemyHealth : MonoBehaviour
 
     void OnParticleCollision(GameObject other)
     {
-        Rigidbody2D body = GetComponent<Rigidbody2D>();
         Vector3 forceDirection = (other.transform.position - transform.position);
         forceDirection = forceDirection.normalized;
         // The knockback moves one unit along x, away from the particle source. A source to the

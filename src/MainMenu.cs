@@ -31,8 +31,7 @@ public class MainMenu : MonoBehaviour
         // Check if username has been logged in
         if (PlayerPrefs.HasKey("username"))
         {
-            string uName = PlayerPrefs.GetString("username");
-            usernameInput.text = uName;
+            usernameInput.text = PlayerPrefs.GetString("username");
         }
         // The subscription stays for the life of this object, and the label updates on every
         // availability change.

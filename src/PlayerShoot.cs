@@ -24,8 +24,7 @@ public class PlayerShoot : MonoBehaviour
 
     public void Shoot()
     {
-        var overWriteDir = (Input.mousePosition);
-        var dir = Camera.main.ScreenToWorldPoint(overWriteDir);
+        var dir = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         AS.Play();
         // Atan2 gives the angle from the emitter to the mouse point; subtracting 90 degrees turns
         // the local up axis toward it.
