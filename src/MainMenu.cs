@@ -139,19 +139,19 @@ public class MainMenu : MonoBehaviour
         {
             //Initialize Facebook SDK if not init, then connect once initialized.
             Debug.Log("Initializing Facebook...");
-            // FB.Init calls ConnectGameSparksToGameSparks when it finishes, so the login continues
+            // FB.Init calls ConnectFacebookToGameSparks when it finishes, so the login continues
             // from there.
-            FB.Init(ConnectGameSparksToGameSparks, null);
+            FB.Init(ConnectFacebookToGameSparks, null);
         }
         else
         {
             //Activate App and log into Facebook
             FB.ActivateApp();
-            ConnectGameSparksToGameSparks();
+            ConnectFacebookToGameSparks();
         }
     }
 
-    void ConnectGameSparksToGameSparks()
+    void ConnectFacebookToGameSparks()
     {
         //if Facebook SDK is loaded we can now log in
         if (FB.IsInitialized)
