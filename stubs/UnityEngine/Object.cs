@@ -114,7 +114,6 @@ namespace UnityEngine
         internal List<Transform> children = new List<Transform>();
 
         public Vector3 localPosition { get => localPos; set => localPos = value; }
-        public Quaternion localRotation { get => localRot; set => localRot = value; }
         public Vector3 localScale { get => localScl; set => localScl = value; }
         public Vector3 lossyScale => parentT == null ? localScl : Vector3.Scale(parentT.lossyScale, localScl);
 
@@ -141,7 +140,6 @@ namespace UnityEngine
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value.x, value.y, value.z); }
         public Vector3 up => rotation * Vector3.up;
         public Transform root => parentT == null ? this : parentT.root;
-        public Transform parent { get => parentT; set => SetParent(value); }
 
         public void SetParent(Transform p, bool worldPositionStays = true)
         {

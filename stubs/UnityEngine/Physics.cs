@@ -12,7 +12,6 @@ namespace UnityEngine
         public Vector2 velocity;
         public float gravityScale = 1;
         public float mass = 1;
-        public bool isKinematic;
         [NonSerialized] internal Vector2 force, stepVelocity;
 
         public void AddForce(Vector2 f, ForceMode2D mode = ForceMode2D.Force)
@@ -80,18 +79,14 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider;
-        public Rigidbody2D rigidbody;
         public Vector2 relativeVelocity;
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
         public float distance;
-        public Transform transform => collider ? collider.transform : null;
     }
 
     public static class Physics2D
@@ -128,7 +123,7 @@ namespace UnityEngine
             var bodies = Engine.Live().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody2D>()).Where(b => b).ToArray();
             foreach (var body in bodies)
             {
-                if (!body.isKinematic) body.velocity += (gravity * body.gravityScale + body.force / body.mass) * dt;
+                body.velocity += (gravity * body.gravityScale + body.force / body.mass) * dt;
                 body.force = Vector2.zero;
                 body.stepVelocity = body.velocity;
                 var t = body.transform;
@@ -182,8 +177,8 @@ namespace UnityEngine
             }
             Vector2 va = a.attachedRigidbody ? a.attachedRigidbody.stepVelocity : Vector2.zero;
             Vector2 vb = b.attachedRigidbody ? b.attachedRigidbody.stepVelocity : Vector2.zero;
-            Send(a, b, "OnCollisionEnter2D", new Collision2D { collider = b, rigidbody = b.attachedRigidbody, relativeVelocity = vb - va });
-            Send(b, a, "OnCollisionEnter2D", new Collision2D { collider = a, rigidbody = a.attachedRigidbody, relativeVelocity = va - vb });
+            Send(a, b, "OnCollisionEnter2D", new Collision2D { collider = b, relativeVelocity = vb - va });
+            Send(b, a, "OnCollisionEnter2D", new Collision2D { collider = a, relativeVelocity = va - vb });
         }
 
         // To the collider's object, and to its body's object when that is another (a child collider).
@@ -224,7 +219,7 @@ namespace UnityEngine
                     if (near > far) continue;
                     t = near;
                 }
-                if (t < hit.distance) hit = new RaycastHit2D { collider = c, distance = t, point = origin + d * t };
+                if (t < hit.distance) hit = new RaycastHit2D { collider = c, distance = t };
             }
             return hit;
         }
@@ -234,13 +229,10 @@ namespace UnityEngine
     // system's own hierarchy, gets OnParticleCollision(system object), and the system's object gets it back.
     public class ParticleSystem : Component
     {
-        public int particleCount;
-
         public void Emit(int count)
         {
             for (int i = 0; i < count; i++)
             {
-                particleCount++;
                 var root = transform.root;
                 var hit = Physics2D.Cast(transform.position, transform.up, c => c.isTrigger || c.transform.root == root);
                 if (!hit.collider) continue;

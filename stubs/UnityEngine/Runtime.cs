@@ -109,15 +109,12 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public Dictionary<string, object> parameters = new Dictionary<string, object>();
-        public string lastState;
-        public int playCount;
 
         public void SetBool(string name, bool value) => parameters[name] = value;
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
         public void SetFloat(string name, float value) => parameters[name] = value;
         public void SetTrigger(string name) => parameters[name] = true;
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0) { lastState = stateName; playCount++; }
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0) => Play(stateNameHash.ToString(), layer, normalizedTime);
+        public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0) { }
     }
 
     public class Sprite : Object { }
@@ -134,9 +131,8 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool isPlaying;
         public int playCount;
-        public void Play() { isPlaying = true; playCount++; }
+        public void Play() { playCount++; }
     }
 
     public class Light : Behaviour { }
@@ -215,14 +211,10 @@ namespace UnityEngine
         static string Unescape(string s) => s.Replace("\\n", "\n").Replace("\\t", "\t").Replace("\\\\", "\\");
 
         public static bool HasKey(string key) => Prefs.ContainsKey(key);
-        public static void DeleteAll() => Prefs.Clear();
         public static void SetString(string key, string value) => Prefs[key] = value;
         public static string GetString(string key, string defaultValue = "") => Prefs.TryGetValue(key, out var v) ? v : defaultValue;
         public static void SetInt(string key, int value) => SetString(key, value.ToString());
         public static int GetInt(string key, int defaultValue = 0) => int.TryParse(GetString(key), out var v) ? v : defaultValue;
-        public static void SetFloat(string key, float value) => SetString(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
-        public static float GetFloat(string key, float defaultValue = 0) =>
-            float.TryParse(GetString(key), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var v) ? v : defaultValue;
 
         public static void Save()
         {

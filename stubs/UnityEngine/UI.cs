@@ -27,13 +27,11 @@ namespace UnityEngine.UI
     public class Text : Behaviour
     {
         public string text = "";
-        public Color color = Color.white;
     }
 
     public class Image : Behaviour
     {
         public Sprite sprite;
-        public Color color = Color.white;
     }
 
     public class Button : Behaviour
@@ -46,10 +44,8 @@ namespace UnityEngine.UI
     public class InputField : Behaviour
     {
         public class OnChangeEvent : UnityEvent<string> { }
-        public class SubmitEvent : UnityEvent<string> { }
         string value = "";
         public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public SubmitEvent onEndEdit = new SubmitEvent();
 
         // As in Unity, setting the text runs the value-changed listeners when it changes.
         public string text
