@@ -168,8 +168,6 @@ public class GameManager : MonoBehaviour
             player.ResetStats();
         }
         gameOverMenu.SetActive(false);
-        startScreen.SetActive(false);
-        gameUI.SetActive(true);
         IsGameOver = false;
 
         score = 0;
@@ -193,8 +191,7 @@ public class GameManager : MonoBehaviour
         player.gameObject.SetActive(true);
         platformGenerator.transform.position = platformStartPoint;
         Camera.main.transform.position = cameraStartPoint;
-        player.getLevels();
-        GameStart = true;
+        PlayGame();
     }
 
     public void HideGameUI()
