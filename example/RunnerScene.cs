@@ -158,7 +158,6 @@ public static partial class Scenes
         im.WingsItemCost = 750;
         im.MagnetItemCost = 1000;
         pm.am = am;
-        pm.im = im;
         mm.gm = gm;
         mm.im = im;
 
